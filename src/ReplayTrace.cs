@@ -84,14 +84,13 @@ namespace ReplayTrace
 
             // The output name is derived from the input. For C:\t\a.trc it becomes
             // C:\t\ReplayResult_a.trc.
-            outputFile = String.Format(@"{0}\ReplayResult_{1}",
-                            fi.DirectoryName, fi.Name);
+            outputFile = Path.Combine(fi.DirectoryName, String.Format("ReplayResult_{0}", fi.Name));
             // An existing result file is not overwritten. A GUID prefix is used instead, for
             // example C:\t\<guid>_a.trc.
             if (File.Exists(outputFile))
             {
-                outputFile = String.Format(@"{0}\{1}_{2}",
-                                fi.DirectoryName, Guid.NewGuid().ToString(), fi.Name);
+                outputFile = Path.Combine(fi.DirectoryName,
+                                String.Format("{0}_{1}", Guid.NewGuid().ToString(), fi.Name));
                                 
             }
             TraceFile tfOut = new TraceFile();

@@ -52,7 +52,7 @@ namespace Microsoft.SqlServer.Management.Trace
         //-------------------------------------------
         public void Start()
         {
-            string server = Connection == null ? null : Connection.ServerName;
+            string server = Connection.ServerName;
             // Without a server the replay cannot start, and ReplayStart is not fired.
             if (string.IsNullOrEmpty(server))
                 return;
@@ -65,7 +65,7 @@ namespace Microsoft.SqlServer.Management.Trace
                 args.RecordNumber = ++recordNumber;
                 if (ReplayEvent != null)
                     ReplayEvent(this, args);
-                if (!args.SkipRecord && OutputFile != null)
+                if (!args.SkipRecord)
                     OutputFile.Writer.WriteLine("{0}\t{1}\t{2}", args.RecordNumber, server, line);
             }
         }
@@ -73,8 +73,7 @@ namespace Microsoft.SqlServer.Management.Trace
         //-------------------------------------------
         public void Dispose()
         {
-            if (OutputFile != null && OutputFile.Writer != null)
-                OutputFile.Writer.Dispose();
+            OutputFile.Writer.Dispose();
         }
     }
 }

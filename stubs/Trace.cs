@@ -35,7 +35,6 @@ namespace Microsoft.SqlServer.Management.Trace
         //-------------------------------------------
         public void InitializeAsReplayOutputWriter(string fileName)
         {
-            FileName = fileName;
             Writer = new StreamWriter(fileName);
         }
     }
